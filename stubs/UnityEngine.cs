@@ -19,8 +19,10 @@ namespace UnityEngine
         public static readonly Dictionary<string, Action> Rooms = new Dictionary<string, Action>();
         public static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>();
         public static readonly List<GameObject> Objects = new List<GameObject>();
-        public static float Clock;
-        internal static readonly List<(MonoBehaviour script, string method, float due)> Invokes = new List<(MonoBehaviour, string, float)>();
+        internal const int FramesPerSecond = 50;
+        static int Frames;
+        internal static double Clock => Frames / (double)FramesPerSecond;
+        internal static readonly List<(MonoBehaviour script, string method, double due)> Invokes = new List<(MonoBehaviour, string, double)>();
         internal static readonly List<GameObject> Doomed = new List<GameObject>();
         internal static string NextRoom;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
@@ -28,6 +30,7 @@ namespace UnityEngine
         public static void Load(string room)
         {
             Objects.Clear(); Invokes.Clear(); Doomed.Clear(); touching.Clear();
+            NextRoom = null;
             Application.loadedLevelName = room;
             Rooms[room]();
             foreach (var go in Objects.ToList()) Wake(go);
@@ -57,7 +60,7 @@ namespace UnityEngine
         /// <summary>One frame: Awake/Start/Update, the due Invokes, the trigger pass, then the frame's end.</summary>
         public static void Frame()
         {
-            Clock += Time.deltaTime;
+            Frames++;
             foreach (var go in Objects.ToList()) Wake(go);
             foreach (var script in Live(s => !s.started)) { script.started = true; Send(script, "Start"); }
             foreach (var script in Live(s => s.started)) Send(script, "Update");
@@ -104,10 +107,7 @@ namespace UnityEngine
         {
             foreach (var go in Doomed.ToList()) Remove(go);
             Doomed.Clear();
-            if (NextRoom == null) return;
-            string room = NextRoom;
-            NextRoom = null;
-            Load(room);
+            if (NextRoom != null) Load(NextRoom);
         }
 
         static void Remove(GameObject go)
@@ -304,7 +304,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime => 0.02f;
+        public static float deltaTime => 1f / Engine.FramesPerSecond;
     }
 
     public class Rigidbody : Component
