@@ -40,7 +40,7 @@ namespace UnityEngine
         internal static void Wake(GameObject root)
         {
             if (!root.activeInHierarchy) return;
-            foreach (var script in root.GetComponents<MonoBehaviour>().Where(s => !s.awake).ToList())
+            foreach (var script in root.GetComponents<MonoBehaviour>().Where(s => !s.awake))
             {
                 script.awake = true;
                 Send(script, "Awake");
