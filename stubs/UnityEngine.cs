@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -33,8 +32,13 @@ namespace UnityEngine
             NextRoom = null;
             Application.loadedLevelName = room;
             Rooms[room]();
-            foreach (var go in Objects.ToList()) Wake(go);
+            WakeAll();
             Console.WriteLine("room " + room);
+        }
+
+        static void WakeAll()
+        {
+            foreach (var root in Objects.Where(go => go.transform.parent == null).ToList()) Wake(root);
         }
 
         internal static void Wake(GameObject root)
@@ -61,7 +65,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Frames++;
-            foreach (var go in Objects.ToList()) Wake(go);
+            WakeAll();
             foreach (var script in Live(s => !s.started)) { script.started = true; Send(script, "Start"); }
             foreach (var script in Live(s => s.started)) Send(script, "Update");
             foreach (var call in Invokes.Where(i => i.due <= Clock).OrderBy(i => i.due).ToList())
