@@ -100,16 +100,16 @@ public class Scr_Doll : MonoBehaviour {
 
 
 
-			// The key has no separator, for example "Cat" + 1 + 12 gives "Cat112", the same key as
-			// body 11, face 2.
-			if (PlayerPrefs.HasKey (NameObj.ToString () + NumBody.ToString () + NumFace.ToString ())) {
+			// The key puts "_" between body and face, so body 1, face 12 ("Cat1_12") and body 11,
+			// face 2 ("Cat11_2") are counted apart.
+			if (PlayerPrefs.HasKey (NameObj.ToString () + NumBody.ToString () + "_" + NumFace.ToString ())) {
 
-				int setInt = PlayerPrefs.GetInt (NameObj.ToString () + NumBody.ToString () + NumFace.ToString ());
-				PlayerPrefs.SetInt (NameObj.ToString () + NumBody.ToString () + NumFace.ToString (), setInt + 1);
+				int setInt = PlayerPrefs.GetInt (NameObj.ToString () + NumBody.ToString () + "_" + NumFace.ToString ());
+				PlayerPrefs.SetInt (NameObj.ToString () + NumBody.ToString () + "_" + NumFace.ToString (), setInt + 1);
 
 			} else {
 
-				PlayerPrefs.SetInt (NameObj.ToString () + NumBody.ToString () + NumFace.ToString (), 1);
+				PlayerPrefs.SetInt (NameObj.ToString () + NumBody.ToString () + "_" + NumFace.ToString (), 1);
 
 
 			}

@@ -46,8 +46,8 @@ public class Scr_LoadAds : MonoBehaviour {
 
 
 	/// <summary>
-	/// Ads_num rises by two per call with a reset after a shown video, so every fifth call counts
-	/// from odd and even values in turn.
+	/// Ads_num rises by one per call and resets after a shown video, so the video shows on every
+	/// fifth call.
 	/// </summary>
 	public void Show_Ads_popup(){
 	
@@ -66,7 +66,6 @@ public class Scr_LoadAds : MonoBehaviour {
 		}
 
 
-		Ads_num++;
 	}
 
 

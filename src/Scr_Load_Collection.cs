@@ -87,7 +87,7 @@ public class Scr_Load_Collection : MonoBehaviour {
 
 			// chk marks whether this body and face was ever caught; the key is built the same way
 			// Scr_Doll saves it.
-			if (PlayerPrefs.HasKey (doll_name + pages.ToString () + i.ToString ())) { 
+			if (PlayerPrefs.HasKey (doll_name + pages.ToString () + "_" + i.ToString ())) { 
 				
 				myObject.GetComponent<Scr_Load_Doll> ().num_body = pages;
 				myObject.GetComponent<Scr_Load_Doll> ().num_face = i;

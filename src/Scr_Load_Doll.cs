@@ -32,19 +32,19 @@ public class Scr_Load_Doll : MonoBehaviour {
 
 			// Any name other than Bunny or Cat reads Bear keys and textures.
 			if (NameObj == "Bunny") {
-				txt_num.text = PlayerPrefs.GetInt ("Bunny" + num_body.ToString () + num_face.ToString ()).ToString ();
+				txt_num.text = PlayerPrefs.GetInt ("Bunny" + num_body.ToString () + "_" + num_face.ToString ()).ToString ();
 				txt_code.text = "Bunny" + num_body.ToString () + num_face.ToString ();
 
 				objbody.GetComponent<Renderer> ().material = GameObject.Find ("Stor_Texture").GetComponent<Scr_Texture> ().bunny_texture [num_body];
 
 			} else if (NameObj == "Cat") {
-				txt_num.text = PlayerPrefs.GetInt ("Cat" + num_body.ToString () + num_face.ToString ()).ToString ();
+				txt_num.text = PlayerPrefs.GetInt ("Cat" + num_body.ToString () + "_" + num_face.ToString ()).ToString ();
 				txt_code.text = "Cat" + num_body.ToString () + num_face.ToString ();
 
 				objbody.GetComponent<Renderer> ().material = GameObject.Find ("Stor_Texture").GetComponent<Scr_Texture> ().cat_texture [num_body];
 
 			} else {
-				txt_num.text = PlayerPrefs.GetInt ("Bear" + num_body.ToString () + num_face.ToString ()).ToString ();
+				txt_num.text = PlayerPrefs.GetInt ("Bear" + num_body.ToString () + "_" + num_face.ToString ()).ToString ();
 				txt_code.text = "Bear" + num_body.ToString () + num_face.ToString ();
 
 				objbody.GetComponent<Renderer> ().material = GameObject.Find ("Stor_Texture").GetComponent<Scr_Texture> ().bear_texture [num_body];

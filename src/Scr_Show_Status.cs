@@ -49,8 +49,8 @@ public class Scr_Show_Status : MonoBehaviour {
 
 
 		text_name.text = NameDoll.ToString () + NumBody.ToString () + NumFace.ToString ();
-		if (PlayerPrefs.HasKey (NameDoll.ToString () + NumBody.ToString () + NumFace.ToString ())) {
-			text_num.text = PlayerPrefs.GetInt (NameDoll.ToString () + NumBody.ToString () + NumFace.ToString ()).ToString ();
+		if (PlayerPrefs.HasKey (NameDoll.ToString () + NumBody.ToString () + "_" + NumFace.ToString ())) {
+			text_num.text = PlayerPrefs.GetInt (NameDoll.ToString () + NumBody.ToString () + "_" + NumFace.ToString ()).ToString ();
 		} else {
 			// With no saved count the number stays blank.
 			text_num.text = "";

@@ -126,7 +126,7 @@ public class GameTests : IDisposable
     [Fact]
     public void CollectionEntryShowsACaughtDollAndBlacksOutAnUncaughtOne()
     {
-        PlayerPrefs.SetInt("Bunny05", 2);
+        PlayerPrefs.SetInt("Bunny0_5", 2);
         Open("room_collection");
         Run("wait 0.02");
         var caught = Entries()[5];
@@ -155,7 +155,7 @@ public class GameTests : IDisposable
     [Fact]
     public void DetailPanelShowsACaughtDollAndCloses()
     {
-        PlayerPrefs.SetInt("Bear03", 4);
+        PlayerPrefs.SetInt("Bear0_3", 4);
         Open("room_collection");
         Run("tap Canvas Btn_DollName Bear", "wait 0.02", "tap Panel_Bear(Clone)#3 Btn_ShowDoll", "wait 0.02");
         var status = Script<Scr_Show_Status>("Panel_Show_Status(Clone)");
@@ -173,7 +173,7 @@ public class GameTests : IDisposable
     [Fact]
     public void DetailPanelOpensNothingOnAnUncaughtEntryOrOverAnOpenPanel()
     {
-        PlayerPrefs.SetInt("Bunny01", 1);
+        PlayerPrefs.SetInt("Bunny0_1", 1);
         Open("room_collection");
         Run("tap Panel_Bunny(Clone)#0 Btn_ShowDoll");
         Assert.Null(GameObject.Find("Panel_Show_Status(Clone)"));
@@ -184,7 +184,7 @@ public class GameTests : IDisposable
     [Fact]
     public void SetIntNeedsANumberAfterTheKey()
     {
-        PlayerPrefs.SetInt("Cat00", 1);
+        PlayerPrefs.SetInt("Cat0_0", 1);
         Open("room_collection");
         Run("tap Canvas Btn_DollName Cat", "tap Panel_Cat(Clone)#0 Btn_ShowDoll", "wait 0.02");
         var status = Script<Scr_Show_Status>("Panel_Show_Status(Clone)");
@@ -254,7 +254,7 @@ public class GameTests : IDisposable
         Assert.InRange(claw.transform.position.y, 5.9f, 6.1f);
         Run("wait 19");
         Assert.True(Vector3.Distance(claw.transform.position, GameObject.Find("Point_Doll_BOx").transform.position) < 0.3f);
-        Assert.Equal(2, Scr_LoadAds.Ads_num);
+        Assert.Equal(1, Scr_LoadAds.Ads_num);
         Run("tap Claw MC_DOWN");
         Assert.Equal(480, Gold);
     }
@@ -311,15 +311,16 @@ public class GameTests : IDisposable
     {
         Cabinet();
         var cat = Script<Scr_Doll>("Cat");
-        string key = "Cat" + cat.NumBody + cat.NumFace;
+        (cat.NumBody, cat.NumFace) = (1, 12);
         Run("put Cat 1.5 0.5 1.5", "wait 0.02");
-        Assert.Equal(1, PlayerPrefs.GetInt(key));
+        Assert.Equal(1, PlayerPrefs.GetInt("Cat1_12"));
         Assert.Null(GameObject.Find("Cat"));
         Open("room_collection");
-        Run("tap Canvas Btn_DollName Cat");
-        for (int i = 0; i < cat.NumBody; i++) Run("tap Canvas Btn_RIGHT");
+        Run("tap Canvas Btn_DollName Cat", "tap Canvas Btn_RIGHT", "wait 0.02");
+        Assert.Equal("1", Entries()[12].txt_num.text);
+        for (int i = 1; i < 11; i++) Run("tap Canvas Btn_RIGHT");
         Run("wait 0.02");
-        Assert.Equal("1", Entries()[cat.NumFace].txt_num.text);
+        Assert.False(Entries()[2].chk);
     }
 
     [Fact]
@@ -327,7 +328,7 @@ public class GameTests : IDisposable
     {
         Cabinet();
         var bear = Script<Scr_Doll>("Bear");
-        string key = "Bear" + bear.NumBody + bear.NumFace;
+        string key = "Bear" + bear.NumBody + "_" + bear.NumFace;
         PlayerPrefs.SetInt(key, 1);
         Run("put Bear 1.5 0.5 1.5", "wait 0.02");
         Assert.Equal(2, PlayerPrefs.GetInt(key));
@@ -382,8 +383,8 @@ public class GameTests : IDisposable
     {
         Environment.SetEnvironmentVariable("CLAW_PLATFORM", "Android");
         Cabinet();
-        var shown = Enumerable.Range(1, 8).Where(i => Printed("tap ADS_Unity Show_Ads_popup").Contains("shown video")).ToArray();
-        Assert.Equal(new[] { 3, 8 }, shown);
+        var shown = Enumerable.Range(1, 10).Where(i => Printed("tap ADS_Unity Show_Ads_popup").Contains("shown video")).ToArray();
+        Assert.Equal(new[] { 5, 10 }, shown);
     }
 
     [Fact]
